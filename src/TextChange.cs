@@ -262,6 +262,7 @@ public class TextChange : MonoBehaviour {
 			StopAllCoroutines();
 			CanLeave = false;
 			CanGiveGift = false;
+			end = 1;
 			textfield.SetActive(true);
 			room.SetActive(true);
 			chat = "";
@@ -272,6 +273,7 @@ public class TextChange : MonoBehaviour {
 			player.GetComponent<PlayerMovement>().movement_allowed = true;
 			uistart.SetActive(false);
 			uiend.SetActive(false);
+			uiinfo.SetActive(true);
 			broken.SetActive(false);
 			story = 0;
 			part = 10;

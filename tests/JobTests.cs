@@ -153,6 +153,11 @@ public class JobTests {
 		Assert.True(Shown("Room") && !Shown("UIEnd"));
 		Scene.Run(0.3f);
 		Assert.StartsWith("I s", Said);
+		Until(() => Change.CanLeave);
+		Assert.True(Shown("Info"));
+		WalkToDoor();
+		Scene.Run(0.1f, "space");
+		Assert.StartsWith("You lost your love!", Ending);
 	}
 
 	[Fact]
