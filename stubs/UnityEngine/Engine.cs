@@ -85,7 +85,7 @@ namespace UnityEngine {
 		// Unity calls a script's Start, Update and trigger methods by their names.
 		static void Send(MonoBehaviour behaviour, string message, params object[] args) {
 			MethodInfo method = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (method != null && method.GetParameters().Length == args.Length)
+			if (method != null)
 				method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
 		}
 	}
