@@ -18,18 +18,18 @@ public class AudioChange : MonoBehaviour {
 
 	public virtual IEnumerator LoopClips() {
 		while (true) {
-			((UnityEngine.AudioSource)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.AudioSource))).clip = AudioClips[CurrentClip];
-			((UnityEngine.AudioSource)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.AudioSource))).Play();
+			GetComponent<AudioSource>().clip = AudioClips[CurrentClip];
+			GetComponent<AudioSource>().Play();
 			// Waits for the whole clip before advancing; a clip of length zero makes this a zero
 			// wait, so the loop relies on every entry in AudioClips being non-null.
-			yield return new WaitForSeconds(((UnityEngine.AudioSource)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.AudioSource))).clip.length);
+			yield return new WaitForSeconds(GetComponent<AudioSource>().clip.length);
 			// Adds a 0.05 second gap between tracks.
 			yield return new WaitForSeconds(0.05f);
-			CurrentClip = ((int)((CurrentClip + 1)));
+			CurrentClip = CurrentClip + 1;
 			// Wraps to the first clip, so the playlist repeats forever; an empty AudioClips array
 			// fails at the first index.
 			if (CurrentClip >= AudioClips.Length) {
-				CurrentClip = ((int)(0));
+				CurrentClip = 0;
 			}
 		}
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System;
 
 
@@ -19,10 +20,10 @@ public class Door : MonoBehaviour {
 		this.room = GameObject.Find("Room");
 		this.player = GameObject.Find("Player");
 		this.uileave = GameObject.Find("UILeave");
-		this.functions = ((Functions)(GameObject.Find("Functions").GetComponent(typeof(Functions))));
-		Color tmp = ((UnityEngine.UI.Text)(this.uileave.GetComponent(typeof(UnityEngine.UI.Text)))).color;
+		this.functions = GameObject.Find("Functions").GetComponent<Functions>();
+		Color tmp = this.uileave.GetComponent<Text>().color;
 		tmp.a = 0;
-		((UnityEngine.UI.Text)(this.uileave.GetComponent(typeof(UnityEngine.UI.Text)))).color = tmp;
+		this.uileave.GetComponent<Text>().color = tmp;
 	}
 
 	public virtual void Update() {
@@ -30,23 +31,23 @@ public class Door : MonoBehaviour {
 		// starting this object's fade.
 		this.functions.FadeDirection = FadeDirection;
 		// At part 5 the hint is forced fully transparent.
-		if (((TextChange)(this.change.GetComponent(typeof(TextChange)))).part == 5) {
-			Color tmp_0 = ((UnityEngine.UI.Text)(this.uileave.GetComponent(typeof(UnityEngine.UI.Text)))).color;
+		if (this.change.GetComponent<TextChange>().part == 5) {
+			Color tmp_0 = this.uileave.GetComponent<Text>().color;
 			tmp_0.a = 0;
-			((UnityEngine.UI.Text)(this.uileave.GetComponent(typeof(UnityEngine.UI.Text)))).color = tmp_0;
+			this.uileave.GetComponent<Text>().color = tmp_0;
 		}
 		// The hint fades in and space is accepted only at part 10 while CanLeave is set.
-		if (((TextChange)(this.change.GetComponent(typeof(TextChange)))).part == 10 && ((TextChange)(this.change.GetComponent(typeof(TextChange)))).CanLeave) {
-			if (PlayerInTrigger && UnityEngine.Input.GetKeyDown("space")) {
-				((TextChange)(this.change.GetComponent(typeof(TextChange)))).part = 20;
+		if (this.change.GetComponent<TextChange>().part == 10 && this.change.GetComponent<TextChange>().CanLeave) {
+			if (PlayerInTrigger && Input.GetKeyDown("space")) {
+				this.change.GetComponent<TextChange>().part = 20;
 			}
-			StartCoroutine(this.functions.Fade(this.uileave, ((float)(2))));
+			StartCoroutine(this.functions.Fade(this.uileave, 2));
 		}
 		else {
 			// Outside the leave state the shared direction is forced to 0, which fades the hint
 			// out.
 			this.functions.FadeDirection = 0;
-			StartCoroutine(this.functions.Fade(this.uileave, ((float)(2))));
+			StartCoroutine(this.functions.Fade(this.uileave, 2));
 		}
 	}
 

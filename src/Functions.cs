@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System.Collections;
 using System;
 
@@ -18,30 +19,30 @@ public class Functions : MonoBehaviour {
 		float blendparts = default(float);
 		// Step count is sec divided by the fixed timestep; with sec 2 and a 0.02 timestep that
 		// gives 100 steps of 0.01 alpha.
-		blendframes = ((int)(Mathf.Round(sec / Time.fixedDeltaTime)));
-		blendparts = ((float)(1f / blendframes));
+		blendframes = (int)Mathf.Round(sec / Time.fixedDeltaTime);
+		blendparts = 1f / blendframes;
 		// Direction 0 fades out, 1 fades in, and -1 means the fade has reached a limit and alpha
 		// is left alone.
 		if (FadeDirection == 0) {
-			blendparts = ((float)(-blendparts));
+			blendparts = -blendparts;
 		}
 		if (FadeDirection != -1) {
-			Color tmp = ((UnityEngine.UI.Text)(o.GetComponent(typeof(UnityEngine.UI.Text)))).color;
+			Color tmp = o.GetComponent<Text>().color;
 			tmp.a += blendparts;
-			((UnityEngine.UI.Text)(o.GetComponent(typeof(UnityEngine.UI.Text)))).color = tmp;
+			o.GetComponent<Text>().color = tmp;
 			yield return typeof(WaitForEndOfFrame);
 		}
 		// Alpha is clamped to 0 to 1, and reaching either end sets FadeDirection to -1.
-		if (!(((UnityEngine.UI.Text)(o.GetComponent(typeof(UnityEngine.UI.Text)))).color.a < 1)) {
-			Color tmp_0 = ((UnityEngine.UI.Text)(o.GetComponent(typeof(UnityEngine.UI.Text)))).color;
+		if (!(o.GetComponent<Text>().color.a < 1)) {
+			Color tmp_0 = o.GetComponent<Text>().color;
 			tmp_0.a = 1;
-			((UnityEngine.UI.Text)(o.GetComponent(typeof(UnityEngine.UI.Text)))).color = tmp_0;
+			o.GetComponent<Text>().color = tmp_0;
 			FadeDirection = -1;
 		}
-		if (!(((UnityEngine.UI.Text)(o.GetComponent(typeof(UnityEngine.UI.Text)))).color.a > 0)) {
-			Color tmp_1 = ((UnityEngine.UI.Text)(o.GetComponent(typeof(UnityEngine.UI.Text)))).color;
+		if (!(o.GetComponent<Text>().color.a > 0)) {
+			Color tmp_1 = o.GetComponent<Text>().color;
 			tmp_1.a = 0;
-			((UnityEngine.UI.Text)(o.GetComponent(typeof(UnityEngine.UI.Text)))).color = tmp_1;
+			o.GetComponent<Text>().color = tmp_1;
 			FadeDirection = -1;
 		}
 	}

@@ -28,8 +28,8 @@ public class PlayerMovement : MonoBehaviour {
 		bool @as = true;
 		// Velocity is sampled once per frame, so Move and Brake both test these values, not the
 		// velocity they have just changed.
-		speed_x = ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x;
-		speed_y = ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y;
+		speed_x = this.transform.GetComponent<Rigidbody2D>().velocity.x;
+		speed_y = this.transform.GetComponent<Rigidbody2D>().velocity.y;
 		// Reaching speed on an axis arms braking on it; it is disarmed only after snapping to
 		// zero.
 		if (speed_x >= speed || speed_x <= -speed) {
@@ -50,22 +50,22 @@ public class PlayerMovement : MonoBehaviour {
 			// Each held key adds speed per frame until the axis reaches maxspeed; one step can
 			// overshoot it, for example 1.2 plus 0.4 gives 1.6.
 			if (!(speed_x <= -maxspeed)) {
-				((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x - speed, ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y);
+				this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x - speed, this.transform.GetComponent<Rigidbody2D>().velocity.y);
 			}
 		}
 		if (Input.GetKey("right")) {
 			if (!(speed_x >= maxspeed)) {
-				((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x + speed, ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y);
+				this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x + speed, this.transform.GetComponent<Rigidbody2D>().velocity.y);
 			}
 		}
 		if (Input.GetKey("up")) {
 			if (!(speed_y >= maxspeed)) {
-				((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x, ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y + speed);
+				this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x, this.transform.GetComponent<Rigidbody2D>().velocity.y + speed);
 			}
 		}
 		if (Input.GetKey("down")) {
 			if (!(speed_y <= -maxspeed)) {
-				((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x, ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y - speed);
+				this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x, this.transform.GetComponent<Rigidbody2D>().velocity.y - speed);
 			}
 		}
 	}
@@ -78,25 +78,25 @@ public class PlayerMovement : MonoBehaviour {
 		// Above the dead zone each frame removes speed times brakespeed, 0.28 with the defaults,
 		// pushing against motion in both directions.
 		if (!(speed_x <= brake_point)) {
-			((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x - speed * brakespeed, ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y);
+			this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x - speed * brakespeed, this.transform.GetComponent<Rigidbody2D>().velocity.y);
 		}
 		if (!(speed_x >= -brake_point)) {
-			((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x + speed * brakespeed, ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y);
+			this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x + speed * brakespeed, this.transform.GetComponent<Rigidbody2D>().velocity.y);
 		}
 		if (!(speed_y <= brake_point)) {
-			((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x, ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y - speed * brakespeed);
+			this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x, this.transform.GetComponent<Rigidbody2D>().velocity.y - speed * brakespeed);
 		}
 		if (!(speed_y >= -brake_point)) {
-			((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x, ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y + speed * brakespeed);
+			this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x, this.transform.GetComponent<Rigidbody2D>().velocity.y + speed * brakespeed);
 		}
 		// Once an armed axis has fallen into the dead zone it is set to exactly 0, so drift never
 		// lingers.
 		if (braking_x == dm && !(speed_x < -brake_point) && !(speed_x > brake_point)) {
-			((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(0, ((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.y);
+			this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(0, this.transform.GetComponent<Rigidbody2D>().velocity.y);
 			braking_x = false;
 		}
 		if (braking_y == dm && !(speed_y < -brake_point) && !(speed_y > brake_point)) {
-			((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity = new Vector2(((Rigidbody2D)(((Component)this.transform).GetComponent<Rigidbody2D>())).velocity.x, 0);
+			this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x, 0);
 			braking_y = false;
 		}
 	}

@@ -1,5 +1,4 @@
 // Stands in for the Unity engine: its scene objects and their components.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,9 +26,7 @@ namespace UnityEngine {
 			return component;
 		}
 
-		public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
-
-		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
+		public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
 		public T GetComponentInChildren<T>() where T : Component =>
 			GetComponent<T>() ?? transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
@@ -38,7 +35,6 @@ namespace UnityEngine {
 	public class Component {
 		public GameObject gameObject;
 		public Transform transform => gameObject.transform;
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 	}
 
