@@ -25,7 +25,6 @@ public class PlayerMovement : MonoBehaviour {
 	public virtual void Start () {}
 
 	public virtual void Update() {
-		bool @as = true;
 		// Velocity is sampled once per frame, so Move and Brake both test these values, not the
 		// velocity they have just changed.
 		speed_x = this.transform.GetComponent<Rigidbody2D>().velocity.x;
@@ -39,7 +38,7 @@ public class PlayerMovement : MonoBehaviour {
 			braking_y = true;
 		}
 		// Input is applied only when movement_allowed is true; braking runs regardless.
-		if (movement_allowed == @as) {
+		if (movement_allowed) {
 			this.Move();
 		}
 		this.Brake();
@@ -71,7 +70,6 @@ public class PlayerMovement : MonoBehaviour {
 	}
 
 	public virtual void Brake() {
-		bool dm = true;
 		// Dead zone half-width; with the defaults it is 0.4 times 0.3, 0.12, plus up to 0.1 of
 		// random jitter, so 0.12 to 0.22.
 		brake_point = speed * brakepoint + UnityEngine.Random.value * 0.1f;
@@ -91,11 +89,11 @@ public class PlayerMovement : MonoBehaviour {
 		}
 		// Once an armed axis has fallen into the dead zone it is set to exactly 0, so drift never
 		// lingers.
-		if (braking_x == dm && !(speed_x < -brake_point) && !(speed_x > brake_point)) {
+		if (braking_x && !(speed_x < -brake_point) && !(speed_x > brake_point)) {
 			this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(0, this.transform.GetComponent<Rigidbody2D>().velocity.y);
 			braking_x = false;
 		}
-		if (braking_y == dm && !(speed_y < -brake_point) && !(speed_y > brake_point)) {
+		if (braking_y && !(speed_y < -brake_point) && !(speed_y > brake_point)) {
 			this.transform.GetComponent<Rigidbody2D>().velocity = new Vector2(this.transform.GetComponent<Rigidbody2D>().velocity.x, 0);
 			braking_y = false;
 		}
