@@ -15,34 +15,32 @@ public class Functions : MonoBehaviour {
 	/// fade.
 	/// </summary>
 	public virtual IEnumerator Fade(GameObject o, float sec) {
-		int blendframes = default(int);
-		float blendparts = default(float);
 		// Step count is sec divided by the fixed timestep; with sec 2 and a 0.02 timestep that
 		// gives 100 steps of 0.01 alpha.
-		blendframes = (int)Mathf.Round(sec / Time.fixedDeltaTime);
-		blendparts = 1f / blendframes;
+		int blendframes = (int)Mathf.Round(sec / Time.fixedDeltaTime);
+		float blendparts = 1f / blendframes;
 		// Direction 0 fades out, 1 fades in, and -1 means the fade has reached a limit and alpha
 		// is left alone.
 		if (FadeDirection == 0) {
 			blendparts = -blendparts;
 		}
 		if (FadeDirection != -1) {
-			Color tmp = o.GetComponent<Text>().color;
-			tmp.a += blendparts;
-			o.GetComponent<Text>().color = tmp;
+			Color color = o.GetComponent<Text>().color;
+			color.a += blendparts;
+			o.GetComponent<Text>().color = color;
 			yield return typeof(WaitForEndOfFrame);
 		}
 		// Alpha is clamped to 0 to 1, and reaching either end sets FadeDirection to -1.
 		if (!(o.GetComponent<Text>().color.a < 1)) {
-			Color tmp_0 = o.GetComponent<Text>().color;
-			tmp_0.a = 1;
-			o.GetComponent<Text>().color = tmp_0;
+			Color color = o.GetComponent<Text>().color;
+			color.a = 1;
+			o.GetComponent<Text>().color = color;
 			FadeDirection = -1;
 		}
 		if (!(o.GetComponent<Text>().color.a > 0)) {
-			Color tmp_1 = o.GetComponent<Text>().color;
-			tmp_1.a = 0;
-			o.GetComponent<Text>().color = tmp_1;
+			Color color = o.GetComponent<Text>().color;
+			color.a = 0;
+			o.GetComponent<Text>().color = color;
 			FadeDirection = -1;
 		}
 	}
