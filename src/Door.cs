@@ -21,9 +21,9 @@ public class Door : MonoBehaviour {
 		this.player = GameObject.Find("Player");
 		this.uileave = GameObject.Find("UILeave");
 		this.functions = GameObject.Find("Functions").GetComponent<Functions>();
-		Color tmp = this.uileave.GetComponent<Text>().color;
-		tmp.a = 0;
-		this.uileave.GetComponent<Text>().color = tmp;
+		Color color = this.uileave.GetComponent<Text>().color;
+		color.a = 0;
+		this.uileave.GetComponent<Text>().color = color;
 	}
 
 	public virtual void Update() {
@@ -32,9 +32,9 @@ public class Door : MonoBehaviour {
 		this.functions.FadeDirection = FadeDirection;
 		// At part 5 the hint is forced fully transparent.
 		if (this.change.GetComponent<TextChange>().part == 5) {
-			Color tmp_0 = this.uileave.GetComponent<Text>().color;
-			tmp_0.a = 0;
-			this.uileave.GetComponent<Text>().color = tmp_0;
+			Color color = this.uileave.GetComponent<Text>().color;
+			color.a = 0;
+			this.uileave.GetComponent<Text>().color = color;
 		}
 		// The hint fades in and space is accepted only at part 10 while CanLeave is set.
 		if (this.change.GetComponent<TextChange>().part == 10 && this.change.GetComponent<TextChange>().CanLeave) {

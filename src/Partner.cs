@@ -21,9 +21,9 @@ public class Partner : MonoBehaviour {
 		this.player = GameObject.Find("Player");
 		this.uigivegift = GameObject.Find("UIGiveGift");
 		this.functions = GameObject.Find("Functions").GetComponent<Functions>();
-		Color tmp = this.uigivegift.GetComponent<Text>().color;
-		tmp.a = 0;
-		this.uigivegift.GetComponent<Text>().color = tmp;
+		Color color = this.uigivegift.GetComponent<Text>().color;
+		color.a = 0;
+		this.uigivegift.GetComponent<Text>().color = color;
 	}
 
 	public virtual void Update() {
@@ -32,9 +32,9 @@ public class Partner : MonoBehaviour {
 		this.functions.FadeDirection = FadeDirection;
 		// At part 5 the gift hint is forced fully transparent.
 		if (this.change.GetComponent<TextChange>().part == 5) {
-			Color tmp_0 = this.uigivegift.GetComponent<Text>().color;
-			tmp_0.a = 0;
-			this.uigivegift.GetComponent<Text>().color = tmp_0;
+			Color color = this.uigivegift.GetComponent<Text>().color;
+			color.a = 0;
+			this.uigivegift.GetComponent<Text>().color = color;
 		}
 		// The hint fades in and space is accepted only at part 10 while CanGiveGift is set.
 		if (this.change.GetComponent<TextChange>().part == 10 && this.change.GetComponent<TextChange>().CanGiveGift) {
